@@ -130,7 +130,9 @@ public class GridConstructor : MonoBehaviour {
                     toastText.GetComponent<ToastText>().ShowText("Rotate the block and place with a click.", 3.0f);
                 }
             }
-            else{
+            else if (cityMap.map[parentCell.GetComponent<GridProperties>().xIndex][parentCell.GetComponent<GridProperties>().zIndex].type != 0){
+                // Only a used cell itself is occupied; a block that would cover a used cell keeps
+                // the "doesn't fit" message.
                 toastText.GetComponent<ToastText>().ShowText("Can't build on an occupied location.", 1.5f);
             }
 
@@ -143,8 +145,8 @@ public class GridConstructor : MonoBehaviour {
             // Returns the type stored at this cell: 0 empty, -1 covered, otherwise the block type.
             int typeBeforeDeletion = DestructBlock(parentCell);
 
-            // deduct used cash
-            if(typeBeforeDeletion > 1){
+            // give back the cost of any removed block, type 1 included
+            if(typeBeforeDeletion > 0){
                 levelController.TotalCost -= pilonPrefabs[typeBeforeDeletion -1].GetComponent<BlockProperties>().cost;
             }
 
