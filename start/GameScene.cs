@@ -40,7 +40,7 @@ public static class GameScene
         level.fundsText = funds;
         LevelProperties props = levelObj.AddComponent<LevelProperties>();
         props.editingMap = false;
-        props.availableBlockIDs = new List<int> { 1, 5 };
+        props.availableBlockIDs = new List<int> { 1, 6 };
 
         Transform prefabs = Make("Prefabs", null).transform;
         prefabs.gameObject.SetActive(false);
@@ -191,7 +191,7 @@ public static class GameScene
         box.size = new Vector3(1.8f, 1, 1.8f);
         block.GetComponent<BlockProperties>().width = 2;
         block.GetComponent<BlockProperties>().height = 2;
-        block.AddComponent<ObsticleScript>().Dampening = 2f;
+        block.AddComponent<ObsticleScript>().Dampening = 4f;
         return block.transform;
     }
 

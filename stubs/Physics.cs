@@ -111,20 +111,24 @@ namespace UnityEngine
             List<Collider> colliders = Colliders();
             Bounds[] bounds = colliders.ConvertAll(c => c.bounds).ToArray();
             HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
+            List<(int, Collider, Collider)> entering = new List<(int, Collider, Collider)>();
             for (int i = 0; i < colliders.Count; i++)
             {
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
                     Collider a = colliders[i], b = colliders[j];
                     if ((a.isTrigger || b.isTrigger) && !OneBlock(a.transform, b.transform) && bounds[i].Overlaps(bounds[j]))
+                    {
                         now.Add((a, b));
+                        if (!touching.Contains((a, b)))
+                            entering.Add((a.isTrigger ? i : j, a, b));
+                    }
                 }
             }
-            foreach ((Collider a, Collider b) in now)
-            {
-                if (!touching.Contains((a, b)))
-                    Tell(a, b, "OnTriggerEnter");
-            }
+            // The older trigger hears first, so a range that was there reaches out to what is new.
+            entering.Sort((x, y) => x.Item1.CompareTo(y.Item1));
+            foreach ((int _, Collider a, Collider b) in entering)
+                Tell(a, b, "OnTriggerEnter");
             foreach ((Collider a, Collider b) in touching)
             {
                 if (!now.Contains((a, b)) && a.Live && b.Live)
