@@ -69,7 +69,8 @@ public class BlockSelector : MonoBehaviour {
         // In game the list turns the index into a type, so the index must be below the list count.
         if (! levelProps.editingMap)
         {
-            // In-game selection
+            // In-game selection, counted again since the level's file replaces the list
+            blockCount = levelProps.availableBlockIDs.Count;
             blockIndexInUpdate = levelProps.availableBlockIDs[blockIndex];
         }
         else

@@ -8,9 +8,19 @@ public class GameController : MonoBehaviour {
     public LevelProperties levelProps;
     public GameObject gridContainer;
     public ToastText toastText;
+    private static GameController current;
 
 	// Use this for initialization
 	void Awake () {
+
+        // A controller kept from the scene before hands its level to this scene's one and goes,
+        // so one controller is left and it holds this scene's objects.
+        if (current != null && current != this)
+        {
+            currentLevel = current.currentLevel;
+            Destroy(current.gameObject);
+        }
+        current = this;
 
         // Survives scene reloads, so currentLevel carries over into the next GameScene.
         DontDestroyOnLoad(transform.gameObject);
@@ -78,6 +88,8 @@ public class GameController : MonoBehaviour {
         Debug.Log("Loaded from file " + filename);
         // Replaces the selectable block list with the IDs stored in the file.
         GameObject.Find("LevelController").GetComponent<LevelProperties>().availableBlockIDs = pilonIDs;
+        // The selector counted the scene's list in its Start, so it takes up the file's list here.
+        FindObjectOfType<BlockSelector>().ApplyChanges();
 
         // Grid size comes from the file: rows, then the length of the first row; an empty map
         // throws here.
@@ -95,15 +107,21 @@ public class GameController : MonoBehaviour {
     {
         currentLevel = level;
         loadedLevel = false;
-        // This object survives the reload, and its Update then loads the chosen level.
+        // This object rests until the reload, and the new scene's controller takes the level over
+        // and loads it; so the scene that goes keeps its toast and loads nothing.
+        enabled = false;
         UnityEngine.SceneManagement.SceneManager.LoadScene("GameScene");
     }
 
     public void NextLevel()
     {
+        // Every pilon may call the win check in the frame of the win; only the first call counts.
+        if (!enabled)
+            return;
         // Advances by one; the next file name follows from the new number.
         currentLevel++;
         loadedLevel = false;
+        enabled = false;
         UnityEngine.SceneManagement.SceneManager.LoadScene("GameScene");
     }
 }

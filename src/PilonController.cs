@@ -201,14 +201,17 @@ public class PilonController : MonoBehaviour {
     }
 
     //Test to make sure pilon can get power.
-    public bool HasSource()
+    public bool HasSource(List<PilonController> visited = null)
     {
         // Stops at any pilon marked as a source; a source that also lists this pilon as a source
-        // is skipped to avoid a two-pilon loop, but longer cycles still recurse without limit.
+        // is skipped to avoid a two-pilon loop, and each pilon is asked once, so a ring of any
+        // length without a source ends with false.
         if (isSource) { return true; }
+        visited = visited ?? new List<PilonController>();
+        visited.Add(this);
         foreach (PilonController source in sources)
         {
-            if (!source.sources.Contains(this) && source.HasSource())
+            if (!source.sources.Contains(this) && !visited.Contains(source) && source.HasSource(visited))
             {
                 return true;
             }
