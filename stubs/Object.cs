@@ -220,11 +220,6 @@ namespace UnityEngine
             get { return gameObject.transform; }
         }
 
-        public string tag
-        {
-            get { return gameObject.tag; }
-        }
-
         public override string name
         {
             get { return gameObject.name; }

@@ -150,8 +150,11 @@ public class GameTests
         Assert.False(Powered(4, 2));
         Place(5, 2, 1);
         Assert.True(Powered(4, 2));
+        Run("right 2 1");
+        Assert.True(Powered(2, 2));
+        Assert.False(Powered(4, 2));
         Run("right 1 2");
-        Assert.False(Powered(2, 2) || Powered(4, 2));
+        Assert.False(Powered(2, 2));
     }
 
     [Fact]
@@ -225,8 +228,8 @@ public class GameTests
         Assert.Contains("Toast: Level 1", player.Show());
         Assert.DoesNotContain("Toast:", Run("wait 0"));
         Run("click Prev", "left 1 2");
-        Assert.Contains("Toast: Can't build", Run("left 1 2", "left 1 2", "wait 0.5"));
-        Assert.DoesNotContain("Toast:", Run("wait 0.5"));
+        Assert.Contains("Toast: Can't build", Run("left 1 2", "left 1 2", "wait 0.3"));
+        Assert.DoesNotContain("Toast:", Run("wait 0"));
     }
 
     [Fact]
