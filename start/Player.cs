@@ -46,8 +46,6 @@ public class Player
                 if (words.Length == 3)
                     Point(Number(words[1]), Number(words[2]));
                 Input.mouseButtons[verb == "left" ? 0 : 1] = true;
-                PlayerLoop.Frame();
-                Input.mouseButtons[verb == "left" ? 0 : 1] = false;
             }
             else if (verb == "wait")
                 Frames(Number(words[1]));
@@ -77,10 +75,16 @@ public class Player
         return float.Parse(word, CultureInfo.InvariantCulture);
     }
 
+    /// <summary>
+    /// A mouse button pressed by a command is held for the first frame only.
+    /// </summary>
     static void Frames(float seconds)
     {
         for (int i = 0; i < Math.Round(seconds / Time.deltaTime) && !PlayerLoop.quit; i++)
+        {
             PlayerLoop.Frame();
+            Array.Clear(Input.mouseButtons);
+        }
     }
 
     /// <summary>
