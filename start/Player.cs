@@ -105,7 +105,8 @@ public class Player
     /// </summary>
     static void Ui<T>(string name, Action<T> act) where T : Component
     {
-        T target = name == null ? Object.FindObjectOfType<T>() : GameObject.Find(name) == null ? null : GameObject.Find(name).GetComponent<T>();
+        GameObject named = name == null ? null : GameObject.Find(name);
+        T target = name == null ? Object.FindObjectOfType<T>() : named == null ? null : named.GetComponent<T>();
         if (target == null)
             throw new InvalidOperationException("No " + typeof(T).Name + " " + name + " is shown.");
         if (Object.FindObjectOfType<EventSystem>() == null)
