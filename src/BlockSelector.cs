@@ -69,8 +69,10 @@ public class BlockSelector : MonoBehaviour {
         // In game the list turns the index into a type, so the index must be below the list count.
         if (! levelProps.editingMap)
         {
-            // In-game selection, counted again since the level's file replaces the list
+            // In-game selection, counted again since the level's file replaces the list, and the
+            // index kept inside a shorter list
             blockCount = levelProps.availableBlockIDs.Count;
+            blockIndex %= blockCount;
             blockIndexInUpdate = levelProps.availableBlockIDs[blockIndex];
         }
         else

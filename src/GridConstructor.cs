@@ -194,8 +194,11 @@ public class GridConstructor : MonoBehaviour {
         // fetch properties
         int xPos = parentCell.GetComponent<GridProperties>().xIndex;
         int yPos = parentCell.GetComponent<GridProperties>().zIndex;
-        // type must be 1 to pilonPrefabs.Length, since the prefab index is type - 1.
+        // type must be 1 to pilonPrefabs.Length, since the prefab index is type - 1; type 0
+        // (Empty) builds nothing.
         int typeIndex = type - 1;
+        if (typeIndex < 0)
+            return false;
         Transform block = pilonPrefabs[typeIndex];
         BlockProperties blockProps = block.GetComponent<BlockProperties>();
 

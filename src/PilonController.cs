@@ -253,11 +253,12 @@ public class PilonController : MonoBehaviour {
                 {
                     ObsticleScript dampening = obj.GetComponent<ObsticleScript>();
                     // Power is reduced by each obstacle; once below zero the rest are ignored and
-                    // the blocking object gets a Light.
+                    // the blocking object gets a Light, once.
                     remainingPower -= dampening.Dampening;
                     if (remainingPower < 0)
                     {
-                        obj.AddComponent<Light>();
+                        if (obj.GetComponent<Light>() == null)
+                            obj.AddComponent<Light>();
                         break;
                     }
                 }

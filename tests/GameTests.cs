@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -68,6 +69,12 @@ public class GameTests
         Assert.Contains("Toast: Block doesn't fit there.", Run("click Next", "click Next", "click Next", "left 0 0"));
         Assert.Equal(0, Cell(0, 0).type);
         Assert.Equal("100", Text("Funds"));
+        StringWriter log = new StringWriter();
+        Console.SetError(log);
+        Run("click Next", "click Next", "click Next", "left 2 2");
+        Console.SetError(new StreamWriter(Console.OpenStandardError()) { AutoFlush = true });
+        Assert.DoesNotContain("Exception", log.ToString());
+        Assert.Equal(0, Cell(2, 2).type);
     }
 
     [Fact]
@@ -138,6 +145,11 @@ public class GameTests
         Assert.Equal("Amplifier", Text("BlockSelector"));
         string[] shown = new[] { "click Next", "click Next", "click Next", "click Prev" }.Select(c => { Run(c); return Text("BlockSelector") + " " + Text("Cost"); }).ToArray();
         Assert.Equal(new[] { "Beam pilon 200", "Relay pilon 100", "Amplifier 150", "Relay pilon 100" }, shown);
+        // A level that offers one block, saved in the editor, is built and offers that block.
+        Start(0, "left 0 0", "click Prev", "click Prev", "toggle", "type MapName level3", "click Save");
+        screen = Run("level 3");
+        Assert.Contains("  0 R   .", screen);
+        Assert.Contains("Block: Relay pilon", screen);
     }
 
     [Fact]
@@ -169,6 +181,9 @@ public class GameTests
         Assert.True(Powered(4, 2));
         Place(4, 2, 2);
         Assert.False(Powered(4, 2));
+        // The blocked link lights the office once, however many steps it stays blocked.
+        object components = typeof(GameObject).GetField("components", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Object.FindObjectOfType<ObsticleScript>().gameObject);
+        Assert.Single(((System.Collections.IEnumerable)components).OfType<Light>());
     }
 
     [Fact]
