@@ -84,10 +84,12 @@ public class GameController : MonoBehaviour {
         string filename = "level" + currentLevel;
         CityMap cityMap;
         List<int> pilonIDs;
-        MapFileManager.importXml(filename, out cityMap, out pilonIDs);
+        int funds;
+        MapFileManager.importXml(filename, out cityMap, out pilonIDs, out funds);
         Debug.Log("Loaded from file " + filename);
-        // Replaces the selectable block list with the IDs stored in the file.
+        // Replaces the selectable block list and the funds with those stored in the file.
         GameObject.Find("LevelController").GetComponent<LevelProperties>().availableBlockIDs = pilonIDs;
+        GameObject.Find("LevelController").GetComponent<LevelProperties>().funds = funds;
         // The selector counted the scene's list in its Start, so it takes up the file's list here.
         FindObjectOfType<BlockSelector>().ApplyChanges();
 

@@ -18,10 +18,12 @@ public class LoadButton : MonoBehaviour {
 		string filename = mapNameInput.GetComponent<InputField>().text;
 		CityMap cityMap;
         List<int> pilonIDs;
-        MapFileManager.importXml(filename, out cityMap, out pilonIDs);
+        int funds;
+        MapFileManager.importXml(filename, out cityMap, out pilonIDs, out funds);
         Debug.Log("Loaded from file " + filename);
-        // Replaces the offered block IDs with the list stored in the file.
+        // Replaces the offered block IDs and the funds with those stored in the file.
         GameObject.Find("LevelController").GetComponent<LevelProperties>().availableBlockIDs = pilonIDs;
+        GameObject.Find("LevelController").GetComponent<LevelProperties>().funds = funds;
 
         Vector2 mapSize = new Vector2(cityMap.map.Length, cityMap.map[0].Length);
 		// The grid is resized to the file's map before blocks are built on it.

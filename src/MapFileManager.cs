@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using System.Xml;
 using System.IO;
+using System.Globalization;
 
 public class MapFileManager {
 	
@@ -52,9 +53,9 @@ public class MapFileManager {
                     writer.WriteElementString("x", "" + tempBlock.x);
                     writer.WriteElementString("z", "" + tempBlock.z);
                     writer.WriteElementString("type", "" + tempBlock.type);
-                    // Facing is written with the current culture's number format and read back
-                    // with float.Parse in the same culture.
-                    writer.WriteElementString("facing", "" + tempBlock.facing);
+                    // Facing is written and read back in the invariant number format, so a map
+                    // reads the same on a machine with another decimal separator.
+                    writer.WriteElementString("facing", tempBlock.facing.ToString(CultureInfo.InvariantCulture));
                     writer.WriteEndElement();
 
                 }
@@ -66,7 +67,7 @@ public class MapFileManager {
     }
 
     
-    public static void importXml(string name, out CityMap cityMap, out List<int> availableBlockIDs)
+    public static void importXml(string name, out CityMap cityMap, out List<int> availableBlockIDs, out int funds)
     {
 
         XmlDocument doc = new XmlDocument();
@@ -78,9 +79,8 @@ public class MapFileManager {
             
             doc.Load(fs);
             availableBlockIDs = new List<int>();
-            // Funds is parsed, so a missing or non-numeric element throws, but the value is not
-            // returned.
-            int funds = int.Parse(doc.GetElementsByTagName("Funds")[0].InnerText);
+            // Funds is parsed, so a missing or non-numeric element throws, and returned.
+            funds = int.Parse(doc.GetElementsByTagName("Funds")[0].InnerText);
 
             // GetElementsByTagName searches the whole document, so BlockID elements anywhere
             // count; BlockCount is not consulted.
@@ -124,7 +124,7 @@ public class MapFileManager {
         result.type = int.Parse(blockNode["type"].InnerText);
         result.x = int.Parse(blockNode["x"].InnerText);
         result.z = int.Parse(blockNode["z"].InnerText);
-        result.facing = float.Parse(blockNode["facing"].InnerText);
+        result.facing = float.Parse(blockNode["facing"].InnerText, CultureInfo.InvariantCulture);
         return result;
     }
 }
