@@ -27,7 +27,7 @@ public class GridConstructor : MonoBehaviour {
         // Starts with an empty map that matches the grid size.
         cityMap = new CityMap((int)gridContainer.size.x, (int)gridContainer.size.y);
 
-        toastText.GetComponent<ToastText>().ShowText("Left click to construct, right click to destruct.", 4.0f);
+        toastText.ShowText("Left click to construct, right click to destruct.", 4.0f);
 
         // Populate components if not set
         if (levelController == null)
@@ -105,12 +105,12 @@ public class GridConstructor : MonoBehaviour {
     void CursorHover(Transform target)
     {
         float xPos = target.position.x + cursorOffset.x;
-        // z is negated here and again below, so the cursor ends at target z minus cursorOffset.z;
-        // a target z of 4 with an offset of 1 gives 3.
-        float zPos = -target.position.z + cursorOffset.z;
+        // The cursor ends at target z minus cursorOffset.z; a target z of 4 with an offset of 1
+        // gives 3.
+        float zPos = target.position.z - cursorOffset.z;
         float yPos = target.position.y + cursorOffset.y;
 
-        cursorTransform.position = new Vector3(xPos, yPos, -zPos);
+        cursorTransform.position = new Vector3(xPos, yPos, zPos);
     }
 
     void AddRemoveBlock(Transform parentCell)
@@ -127,13 +127,13 @@ public class GridConstructor : MonoBehaviour {
                 {
                     // Rotation mode takes over the next clicks until the facing is confirmed.
                     rotateMode = true;
-                    toastText.GetComponent<ToastText>().ShowText("Rotate the block and place with a click.", 3.0f);
+                    toastText.ShowText("Rotate the block and place with a click.", 3.0f);
                 }
             }
             else if (cityMap.map[parentCell.GetComponent<GridProperties>().xIndex][parentCell.GetComponent<GridProperties>().zIndex].type != 0){
                 // Only a used cell itself is occupied; a block that would cover a used cell keeps
                 // the "doesn't fit" message.
-                toastText.GetComponent<ToastText>().ShowText("Can't build on an occupied location.", 1.5f);
+                toastText.ShowText("Can't build on an occupied location.", 1.5f);
             }
 
             // The delay restarts on success and failure alike, so a held button repeats once every
@@ -182,7 +182,7 @@ public class GridConstructor : MonoBehaviour {
             // Clearing lastBlock ends rotation, and the reset delay keeps the confirming click
             // from also building.
             lastBlock = null;
-            toastText.GetComponent<ToastText>().ShowText("Left click to construct, right click to destruct.", 2.0f);
+            toastText.ShowText("Left click to construct, right click to destruct.", 2.0f);
             deployTime = Time.time;
         }
 
@@ -210,16 +210,16 @@ public class GridConstructor : MonoBehaviour {
             return false;
         }
 
-        // The names swap y and z: the spawn point is cell x, cell y plus half the block height,
-        // cell z, so a block 2 units high sits 1 above the cell.
+        // The spawn point is cell x, cell y plus half the block height, cell z, so a block 2 units
+        // high sits 1 above the cell.
         Vector3 blockSize = Utility.GetRendererSize(block);
 
-        float xPosTemp = parentCell.position.x;
-        float yPosTemp = parentCell.position.z;
-        float zPosTemp = parentCell.position.y + blockSize.y / 2.0f;
+        float xPosSpawn = parentCell.position.x;
+        float zPosSpawn = parentCell.position.z;
+        float yPosSpawn = parentCell.position.y + blockSize.y / 2.0f;
         Quaternion rot = Quaternion.Euler(new Vector3(0f, facing, 0f));
 
-        lastBlock = Instantiate(block, new Vector3(xPosTemp, zPosTemp, yPosTemp), rot, parentCell.transform);
+        lastBlock = Instantiate(block, new Vector3(xPosSpawn, yPosSpawn, zPosSpawn), rot, parentCell);
         // ClearBlocks finds blocks by this exact name.
         lastBlock.name = "Block";
 
