@@ -13,7 +13,7 @@ public class MapFileManager {
         
         XmlWriterSettings settings = new XmlWriterSettings();
         settings.Indent = true;
-        settings.IndentChars = ("  ");
+        settings.IndentChars = "  ";
 
         // Assumes at least one column and that all columns share the length of the first.
         int sizeX = cityMap.map.Length;
@@ -47,15 +47,15 @@ public class MapFileManager {
             {
                 for (int z = 0; z < sizeZ; z++)
                 {
-                    CityBlock tempBlock = cityMap.map[x][z];
+                    CityBlock block = cityMap.map[x][z];
 
                     writer.WriteStartElement("Block");
-                    writer.WriteElementString("x", "" + tempBlock.x);
-                    writer.WriteElementString("z", "" + tempBlock.z);
-                    writer.WriteElementString("type", "" + tempBlock.type);
+                    writer.WriteElementString("x", "" + block.x);
+                    writer.WriteElementString("z", "" + block.z);
+                    writer.WriteElementString("type", "" + block.type);
                     // Facing is written and read back in the invariant number format, so a map
                     // reads the same on a machine with another decimal separator.
-                    writer.WriteElementString("facing", tempBlock.facing.ToString(CultureInfo.InvariantCulture));
+                    writer.WriteElementString("facing", block.facing.ToString(CultureInfo.InvariantCulture));
                     writer.WriteEndElement();
 
                 }
@@ -105,15 +105,15 @@ public class MapFileManager {
 
             for (int i = 0; i < nodes.Count; i++)
             {
-                CityBlock temp = readNextBlock(nodes[i]);
-                if (temp.type > 0)
+                CityBlock block = readNextBlock(nodes[i]);
+                if (block.type > 0)
                 {
-                    Debug.Log("Read block type " + temp.type + " at x: " + temp.x + " z: " + temp.z);
+                    Debug.Log("Read block type " + block.type + " at x: " + block.x + " z: " + block.z);
                 }
 
                 // Placement uses the stored x and z, not the element order; a coordinate outside
                 // SizeX or SizeY throws, and a duplicate keeps the last one.
-                cityMap.map[temp.x][temp.z] = temp;
+                cityMap.map[block.x][block.z] = block;
             }
         }
     }
