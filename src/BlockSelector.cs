@@ -65,7 +65,7 @@ public class BlockSelector : MonoBehaviour {
 
     public void ApplyChanges(){
 
-        int blockIndexInUpdate;
+        int blockType;
         // In game the list turns the index into a type, so the index must be below the list count.
         if (! levelProps.editingMap)
         {
@@ -73,16 +73,16 @@ public class BlockSelector : MonoBehaviour {
             // index kept inside a shorter list
             blockCount = levelProps.availableBlockIDs.Count;
             blockIndex %= blockCount;
-            blockIndexInUpdate = levelProps.availableBlockIDs[blockIndex];
+            blockType = levelProps.availableBlockIDs[blockIndex];
         }
         else
         {
             // editor
-            blockIndexInUpdate = blockIndex;
+            blockType = blockIndex;
         }
 
         // update target block type in construction behavior
-        GameObject block = gridContainer.GetComponent<GridConstructor>().SetBlockIndex(blockIndexInUpdate);
+        GameObject block = gridContainer.GetComponent<GridConstructor>().SetBlockIndex(blockType);
 
         // change label
         if(block != null){
@@ -94,13 +94,13 @@ public class BlockSelector : MonoBehaviour {
         }
 
         // update cost
-        if(blockIndexInUpdate == 0){
+        if(blockType == 0){
             // Type 0 leaves the previous cost label and toggle state as they were.
             return;
         }
 
         int blockCost = gridContainer.GetComponent<GridConstructor>()
-                                      .pilonPrefabs[blockIndexInUpdate-1]
+                                      .pilonPrefabs[blockType-1]
                                       .GetComponent<BlockProperties>()
                                       .cost;
         costLabel.text = "" + blockCost;
@@ -121,9 +121,9 @@ public class BlockSelector : MonoBehaviour {
         ApplyChanges();
     }
 
-    void TaskOnToggleChange(bool arg0)
+    void TaskOnToggleChange(bool isOn)
     {
-        if (arg0)
+        if (isOn)
         {
             // Adds the ID only if it is missing, so the list never holds duplicates.
             if (levelProps.availableBlockIDs.IndexOf(blockIndex) == -1)
