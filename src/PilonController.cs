@@ -251,10 +251,10 @@ public class PilonController : MonoBehaviour {
                 Stack<GameObject> obstacles = ObstaclesBetween(target.gameObject);
                 foreach (GameObject obj in obstacles)
                 {
-                    ObsticleScript dampening = obj.GetComponent<ObsticleScript>();
+                    ObsticleScript obstacle = obj.GetComponent<ObsticleScript>();
                     // Power is reduced by each obstacle; once below zero the rest are ignored and
                     // the blocking object gets a Light, once.
-                    remainingPower -= dampening.Dampening;
+                    remainingPower -= obstacle.Dampening;
                     if (remainingPower < 0)
                     {
                         if (obj.GetComponent<Light>() == null)
