@@ -23,7 +23,7 @@ public class GameController : MonoBehaviour {
         current = this;
 
         // Survives scene reloads, so currentLevel carries over into the next GameScene.
-        DontDestroyOnLoad(transform.gameObject);
+        DontDestroyOnLoad(gameObject);
 
         // Populate components if not set
         if (levelProps == null)

@@ -51,7 +51,7 @@ public class GridContainer : MonoBehaviour {
         {
             foreach (GameObject g in arr)
             {
-                Destroy(g.gameObject);
+                Destroy(g);
             }
         }
     }
