@@ -8,14 +8,11 @@ public class Utility {
         // the editor throws MissingComponentException there, a built player a null reference.
         try
         {
-            var bounds = block.GetComponent<Renderer>().bounds;
-            
-            return bounds.size;
+            return block.GetComponent<Renderer>().bounds.size;
         }
         catch (System.Exception e) when (e is MissingComponentException || e is System.NullReferenceException)
         {
-            var bounds = block.GetComponentInChildren<Renderer>().bounds;
-            return bounds.size;
+            return block.GetComponentInChildren<Renderer>().bounds.size;
         }
     }
 }
