@@ -183,7 +183,7 @@ public class PilonController : MonoBehaviour {
 
 
     //may need overriding for boxcollider
-    protected void SetCollderSize(float size)
+    protected void SetColliderSize(float size)
     {
         if (range is BoxCollider)
         {
@@ -240,7 +240,7 @@ public class PilonController : MonoBehaviour {
         // Example: base 1 with modifiers 0.5 and 1 gives 2.5, which also sets the collider size.
         actualPower = basePower + extraPower;
 
-        SetCollderSize(actualPower);
+        SetColliderSize(actualPower);
 
         foreach (PilonController target in targets)
         {

@@ -19,8 +19,8 @@ public class SaveButton : MonoBehaviour
         // working directory.
         string mapName = mapNameInput.GetComponent<InputField>().text;
         CityMap cityMap = gridContainer.GetComponent<GridConstructor>().cityMap;
-        LevelProperties levelPropts = GameObject.Find("LevelController").GetComponent<LevelProperties>();
-        MapFileManager.exportXml(mapName, cityMap, levelPropts);
+        LevelProperties levelProps = GameObject.Find("LevelController").GetComponent<LevelProperties>();
+        MapFileManager.exportXml(mapName, cityMap, levelProps);
         	Debug.Log("Saved to file " + mapName);
     }
 }
